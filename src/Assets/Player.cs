@@ -129,7 +129,7 @@ public class Player : MonoBehaviour
     public void FillWaitBar(float fastestTime)
     {
         this.barFilling = true;
-        this.fillRate = (this.currentWaitTime - this.waitTimer) * (fastestTime / ((this.currentWaitTime - this.waitTimer) / this.Speed));
+        this.fillRate = fastestTime * this.Speed;
         this.amountToFill = this.fillRate + this.waitTimer;
     }
 

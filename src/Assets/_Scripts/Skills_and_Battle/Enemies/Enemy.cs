@@ -151,7 +151,7 @@ public class Enemy : MonoBehaviour
     public void FillWaitBar(float fastestTime)
     {
         barFilling = true;
-        fillRate = (currentWaitTime-waitTimer) * (fastestTime/((currentWaitTime-waitTimer)/Speed));
+        fillRate = fastestTime*Speed;
         amountToFill = fillRate + waitTimer;
     }
 
