@@ -48,9 +48,9 @@ public static class Program
                 {
                     return "Usage: move X Y\n";
                 }
-                return Action("Move", new Vector2(x, y));
+                return PlayerAction("Move", new Vector2(x, y));
             case "pause":
-                return Action("Pause", null);
+                return PlayerAction("Pause", null);
             case "wait":
                 if (!float.TryParse(argument, out float seconds))
                 {
@@ -77,7 +77,7 @@ public static class Program
         return "";
     }
 
-    static string Action(string action, object value)
+    static string PlayerAction(string action, object value)
     {
         PlayerInput input = Object.FindObjectsOfType<PlayerInput>().FirstOrDefault();
         if (input == null)

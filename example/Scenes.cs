@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
 // The scenes, built in code: the project's own components with their fields set as the inspector would,
-// buttons and input actions wired as the scene's persistent listeners would. Art and sound are blank placeholders.
+// buttons and input actions wired as the scene's persistent listeners would. No art; audio clips are left empty.
 public static class Scenes
 {
     public static void Register()

@@ -49,7 +49,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
     }
 
     public struct Color
