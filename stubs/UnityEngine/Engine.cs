@@ -79,7 +79,8 @@ namespace UnityEngine
             {
                 // deactivating an object stops its coroutines, and so does a failing wait condition
                 bool ready = false;
-                if (!Running(routine.owner) || !Call(() => ready = Ready(routine)) || (ready && !Advance(routine)))
+                GameObject owner = routine.owner.gameObject;
+                if (owner.destroyed || !owner.activeInHierarchy || !Call(() => ready = Ready(routine)) || (ready && !Advance(routine)))
                 {
                     routines.Remove(routine);
                 }
