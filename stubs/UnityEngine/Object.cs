@@ -19,7 +19,7 @@ namespace UnityEngine
             var copies = new Dictionary<Object, Object>();
             Engine.deferAwake++;
             GameObject copy = CloneTree(source, copies);
-            foreach (KeyValuePair<Object, Object> pair in copies.ToList())
+            foreach (KeyValuePair<Object, Object> pair in copies)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
