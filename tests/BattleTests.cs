@@ -26,7 +26,6 @@ public class BattleTests : GameTest
     Player NextPlayerTurn()
     {
         WaitUntil(() => manager.currentState == "Normal");
-        Engine.Frame();
         return manager.currentTurnPlayerScript;
     }
 

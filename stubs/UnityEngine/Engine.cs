@@ -61,14 +61,7 @@ namespace UnityEngine
             Time.deltaTime = FrameStep * Time.timeScale;
             time += (double)FrameStep * Time.timeScale;
 
-            foreach (MonoBehaviour behaviour in Behaviours())
-            {
-                if (!behaviour.started && behaviour.awoken && Running(behaviour))
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            StartPending();
             if (Time.timeScale > 0)
             {
                 Message("FixedUpdate");
@@ -86,6 +79,19 @@ namespace UnityEngine
                 }
             }
             EndOfFrame();
+        }
+
+        // Start for every running behaviour that has had Awake and not Start
+        static void StartPending()
+        {
+            foreach (MonoBehaviour behaviour in Behaviours())
+            {
+                if (!behaviour.started && behaviour.awoken && Running(behaviour))
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
+            }
         }
 
         static void EndOfFrame()
@@ -264,9 +270,11 @@ namespace UnityEngine
             }
         }
 
-        // The host's input: a click runs the Button's onClick while the button is active and interactable
+        // The host's input, as the EventSystem's Update delivers it, after the frame's pending Start calls:
+        // a click runs the Button's onClick while the button is active and interactable
         public static void Click(GameObject target)
         {
+            StartPending();
             Button button = target.GetComponent<Button>();
             if (button != null && button.interactable && target.activeInHierarchy)
             {
@@ -276,6 +284,7 @@ namespace UnityEngine
 
         public static void PointerEnter(GameObject target)
         {
+            StartPending();
             foreach (IPointerEnterHandler handler in target.components.OfType<IPointerEnterHandler>().ToList())
             {
                 Call(() => handler.OnPointerEnter(new PointerEventData()));
@@ -284,6 +293,7 @@ namespace UnityEngine
 
         public static void PointerExit(GameObject target)
         {
+            StartPending();
             foreach (IPointerExitHandler handler in target.components.OfType<IPointerExitHandler>().ToList())
             {
                 Call(() => handler.OnPointerExit(new PointerEventData()));
