@@ -48,9 +48,10 @@ public static class Program
                 {
                     return "Usage: move X Y\n";
                 }
-                return PlayerAction("Move", new Vector2(x, y));
+                return PlayerAction("Move", new Vector2(x, y), InputActionPhase.Performed);
             case "pause":
-                return PlayerAction("Pause", null);
+                // a press and release of the key
+                return PlayerAction("Pause", null, InputActionPhase.Started, InputActionPhase.Performed, InputActionPhase.Canceled);
             case "wait":
                 if (!float.TryParse(argument, out float seconds))
                 {
@@ -77,14 +78,14 @@ public static class Program
         return "";
     }
 
-    static string PlayerAction(string action, object value)
+    static string PlayerAction(string action, object value, params InputActionPhase[] phases)
     {
         PlayerInput input = Object.FindObjectsOfType<PlayerInput>().FirstOrDefault();
         if (input == null)
         {
             return "No player input in this scene\n";
         }
-        Engine.SendAction(input, action, value);
+        Engine.SendAction(input, action, value, phases);
         Engine.Frame();
         return "";
     }

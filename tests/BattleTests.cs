@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,10 +11,12 @@ public class BattleTests : GameTest
     Player hero;
     Player mage;
     Enemy enemy;
+    readonly StringWriter console = new StringWriter();
 
     // From the title screen into the Black Sprite; returns once the battle scene is built, before its Start
     public BattleTests()
     {
+        Console.SetError(console);
         StartGame();
         Play("click New Game", "wait 1.5", "move 0 1");
         WaitUntil(() => Scene == "Battle");
@@ -159,8 +163,9 @@ public class BattleTests : GameTest
         Play("click Defend");
         Assert.Same(mage, NextPlayerTurn());
         mage.currentMana = 20;
-        Play("click Skills", "click Revive(Clone)", "click Hero");
+        Play("click Skills", "click Revive(Clone)", "click Hero", "click Hero"); // a second click is not a second cast
         Assert.Equal("Hero gets an auto-revive!", manager.battleText.text);
+        Assert.Equal(12, mage.currentMana);
 
         hero.currentHealth = 0; // falls before the turn ends
         WaitUntil(() => hero.currentHealth > 0);
@@ -221,6 +226,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, Data.Level);
         Assert.Equal(200, Data.previousLevelThreshold);
         Assert.Equal(500, Data.currentLevelThreshold);
+        Assert.DoesNotContain("Exception", console.ToString());
     }
 
     [Fact]
@@ -235,6 +241,7 @@ public class BattleTests : GameTest
         WaitUntil(() => Scene == "Overworld1");
 
         Assert.Equal(0, Data.ExperiencePoints);
+        Assert.DoesNotContain("Exception", console.ToString());
     }
 
     [Fact]

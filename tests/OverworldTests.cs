@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 public class OverworldTests : GameTest
@@ -93,6 +95,18 @@ public class OverworldTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.Null(Active("Pause Menu"));
         Assert.True(PlayerPosition.y < paused.y - 4);
+    }
+
+    [Fact]
+    public void HoldingThePauseKeyKeepsTheGamePaused()
+    {
+        NewGame();
+
+        Engine.SendAction(Object.FindObjectsOfType<PlayerInput>().Single(), "Pause", null, InputActionPhase.Started, InputActionPhase.Performed);
+        Engine.Frame();
+
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(Active("Pause Menu"));
     }
 
     [Fact]

@@ -411,6 +411,7 @@ public class Player : MonoBehaviour
 
     public void CheckReviveStatus(SkillPrefab currentSkill, GameObject currentTurn, Player playerScript, Text battleText) {
         if (this.BattleManagerScript.DeadPlayers.IndexOf(this.gameObject) < 0) {
+            this.BattleManagerScript.currentState = "Standby";
             bool foundRevive = false;
             foreach (BuffList buff in this.BuffList) {
                 if (buff.buffScript.isRevive) {
@@ -427,6 +428,9 @@ public class Player : MonoBehaviour
                 revivebuff.GetComponentInChildren<Text>().text = currentSkill.buffDuration.ToString();
                 this.BuffList.Add(new BuffList(currentSkill, currentSkill.buffDuration, revivebuff, revivebuff.GetComponentInChildren<Text>()));
             }
+            playerScript.currentMana -= currentSkill.ManaCost;
+            playerScript.manaText.text = string.Format("{0}/{1}", playerScript.currentMana, playerScript.maxMana);
+            playerScript.ManaBar.value = playerScript.currentMana;
             StartCoroutine(AutoReviveText(battleText, foundRevive));
         }
         else {

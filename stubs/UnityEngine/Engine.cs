@@ -300,12 +300,15 @@ namespace UnityEngine
             }
         }
 
-        // An action's listeners hear it only while the PlayerInput is enabled
-        public static void SendAction(PlayerInput input, string action, object value)
+        // An action's listeners hear it only while the PlayerInput is enabled, once for each phase it goes through
+        public static void SendAction(PlayerInput input, string action, object value, params InputActionPhase[] phases)
         {
             if (input.enabled && input.gameObject.activeInHierarchy)
             {
-                Call(() => input.ActionEvent(action).Invoke(new InputAction.CallbackContext(value)));
+                foreach (InputActionPhase phase in phases)
+                {
+                    Call(() => input.ActionEvent(action).Invoke(new InputAction.CallbackContext(value, phase)));
+                }
             }
         }
     }

@@ -105,16 +105,22 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.InputSystem
 {
+    public enum InputActionPhase { Started, Performed, Canceled }
+
     public class InputAction
     {
         public struct CallbackContext
         {
             readonly object value;
+            readonly InputActionPhase phase;
 
-            internal CallbackContext(object value)
+            internal CallbackContext(object value, InputActionPhase phase)
             {
                 this.value = value;
+                this.phase = phase;
             }
+
+            public bool performed => phase == InputActionPhase.Performed;
 
             public TValue ReadValue<TValue>() where TValue : struct => (TValue)value;
         }

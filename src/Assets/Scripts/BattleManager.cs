@@ -367,6 +367,7 @@ public class BattleManager : MonoBehaviour
             if (PlayerSide.Count <= 0)
             {
                 StartCoroutine(GameOver());
+                yield break;
             }
         }
 
@@ -390,6 +391,7 @@ public class BattleManager : MonoBehaviour
             if (EnemySide.Count <= 0)
             {
                 StartCoroutine(YouWin());
+                yield break;
             }
         }
 

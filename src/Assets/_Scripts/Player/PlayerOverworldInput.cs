@@ -31,6 +31,11 @@ public class PlayerOverworldInput : MonoBehaviour
     }
     public void Pause(InputAction.CallbackContext context)
     {
+        //the action calls back when started, performed and canceled; a press toggles once
+        if(!context.performed)
+        {
+            return;
+        }
         if(!isPaused)
         {
             isPaused=true;
