@@ -285,12 +285,12 @@ public class Player : MonoBehaviour
 
     IEnumerator selfDamageText(SkillPrefab currentSkill)
     {
-        this.currentHealth -= (float)System.Math.Floor((currentSkill.selfDamagePercentage / 100f) * this.maxHealth);
+        this.currentHealth -= Mathf.Floor((currentSkill.selfDamagePercentage / 100f) * this.maxHealth);
         if (currentHealth < 0)
         {
             this.currentHealth = 0;
         }
-        this.damageText.text = System.Math.Floor((currentSkill.selfDamagePercentage / 100f) * this.maxHealth).ToString();
+        this.damageText.text = Mathf.Floor((currentSkill.selfDamagePercentage / 100f) * this.maxHealth).ToString();
         this.healthText.text = string.Format("{0}/{1}", this.currentHealth, this.maxHealth);
         this.HealthBar.value = currentHealth;
         this.BattleManagerScript.battleText.text = string.Format("{0} damages themselves for {1}% of their HP!", this.name, currentSkill.selfDamagePercentage);
@@ -441,7 +441,7 @@ public class Player : MonoBehaviour
     IEnumerator AutoReviveText(Text battleText, bool hasAutoRevive)
     {
         if (hasAutoRevive) {
-            battleText.text = string.Format("Auto-revive duration is increased!");
+            battleText.text = "Auto-revive duration is increased!";
         }
         else {
             battleText.text = string.Format("{0} gets an auto-revive!", this.name);
