@@ -147,9 +147,9 @@ public class Player : MonoBehaviour
 
     public void checkState() {
         string state = this.BattleManagerScript.currentState;
-        int deadPlayerSide = this.BattleManagerScript.DeadPlayers.IndexOf(this.gameObject);
+        int deadPlayerIndex = this.BattleManagerScript.DeadPlayers.IndexOf(this.gameObject);
         //support actions
-        if (state == "Support" && deadPlayerSide < 0) {
+        if (state == "Support" && deadPlayerIndex < 0) {
             this.BattleManagerScript.CloseAllUI();
             this.ApplySupport(this.BattleManagerScript.currentSkill, this.BattleManagerScript.currentTurn, this.BattleManagerScript.currentTurnPlayerScript, this.BattleManagerScript.battleText);
         }
